@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace MpAndAdeptInterface.Tests
+{
+    /// <summary>
+    /// The tests' data files, fresh output paths, and reading the MS Project XML files written.
+    /// </summary>
+    internal static class TestFiles
+    {
+        internal static readonly XNamespace m_ns = "http://schemas.microsoft.com/project";
+
+        internal static string Data(string name)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", name);
+        }
+
+        internal static string Output(string name)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "MpAndAdeptInterface.Tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, name);
+        }
+
+        internal static List<XElement> Items(XDocument project, string list, string item)
+        {
+            return project.Root.Elements(m_ns + list).Elements(m_ns + item).ToList();
+        }
+
+        internal static string Value(XElement parent, string name)
+        {
+            return (string)parent.Element(m_ns + name);
+        }
+
+        internal static XElement Task(XDocument project, string name)
+        {
+            return Items(project, "Tasks", "Task").Single(t => Value(t, "Name") == name);
+        }
+    }
+}
