@@ -255,6 +255,17 @@ namespace
         array->m_items.push_back(item);
     }
 
+    // An array of the first count items of a kind: resources, links or assignments.
+    H *ArrayOf(const H *owner, Kind kind, size_t count)
+    {
+        H *array = NewArray(owner->m_doc);
+        for (size_t i = 0; i < count; i++)
+        {
+            AddItem(array, kind, static_cast<int>(i));
+        }
+        return array;
+    }
+
     // The file format: one record a line, fields separated by tabs, text fields escaped.
     std::string Escape(const std::string &text)
     {
@@ -613,16 +624,7 @@ extern "C"
     void *BlGetResources(void *plan)
     {
         H *h = As(plan, K_PLAN);
-        if (!h)
-        {
-            return nullptr;
-        }
-        H *array = NewArray(h->m_doc);
-        for (size_t i = 0; i < h->m_doc->m_resources.size(); i++)
-        {
-            AddItem(array, K_RES, static_cast<int>(i));
-        }
-        return array;
+        return h ? ArrayOf(h, K_RES, h->m_doc->m_resources.size()) : nullptr;
     }
 
     void *BlGetRootTask(void *plan)
@@ -704,16 +706,7 @@ extern "C"
     void *BlGetAllTaskRelationship(void *plan)
     {
         H *h = As(plan, K_PLAN);
-        if (!h)
-        {
-            return nullptr;
-        }
-        H *array = NewArray(h->m_doc);
-        for (size_t i = 0; i < h->m_doc->m_links.size(); i++)
-        {
-            AddItem(array, K_LINK, static_cast<int>(i));
-        }
-        return array;
+        return h ? ArrayOf(h, K_LINK, h->m_doc->m_links.size()) : nullptr;
     }
 
     int BlQuickAllocateResource(void *plan, int taskID, int resourceID, double units)
@@ -745,16 +738,7 @@ extern "C"
     void *BlGetAllResourceAssignments(void *plan)
     {
         H *h = As(plan, K_PLAN);
-        if (!h)
-        {
-            return nullptr;
-        }
-        H *array = NewArray(h->m_doc);
-        for (size_t i = 0; i < h->m_doc->m_assignments.size(); i++)
-        {
-            AddItem(array, K_ASS, static_cast<int>(i));
-        }
-        return array;
+        return h ? ArrayOf(h, K_ASS, h->m_doc->m_assignments.size()) : nullptr;
     }
 
     // ---- Tasks ---------------------------------------------------------------------------------

@@ -496,6 +496,7 @@ namespace net.sf.mpxj.mpx
     internal class MPXWriter : writer.ProjectWriter
     {
         private const string m_dateFormat = "MM/dd/yyyy HH:mm";
+        private const string m_delimiterText = ",";
         private TextWriter m_writer;
 
         public void write(ProjectFile projectFile, string name)
@@ -619,8 +620,6 @@ namespace net.sf.mpxj.mpx
                     Number(assignment.m_resourceUniqueID.intValue()));
             }
         }
-
-        private const string m_delimiterText = ",";
 
         private void Note(string record, string note)
         {

@@ -49,9 +49,7 @@ namespace MpAndAdeptInterface.Tests
                 () => m_convert.ConvertMpjxFileToTorbevexFile(mpp, TestFiles.Output("plan.lzc")));
             Assert.Contains("MS Project XML", refused.Message);
 
-            string torbevex = TestFiles.Output("plan.lzc");
-            Assert.True(m_convert.ConvertMpjxFileToTorbevexFile(TestFiles.Data("plan.xml"), torbevex));
-            Assert.False(m_convert.ConvertTorbevexFileToMpjxFile(torbevex, TestFiles.Output("plan.mpp")));
+            Assert.False(m_convert.ConvertTorbevexFileToMpjxFile(TestFiles.TorbevexPlan("plan.lzc"), TestFiles.Output("plan.mpp")));
         }
 
         [Fact]
@@ -115,15 +113,13 @@ namespace MpAndAdeptInterface.Tests
     /// </summary>
     public class XmlRoundTrip
     {
-        internal readonly string m_torbevex = TestFiles.Output("plan.lzc");
+        internal readonly string m_torbevex = TestFiles.TorbevexPlan("plan.lzc");
         internal readonly XDocument m_project;
 
         public XmlRoundTrip()
         {
-            IConvertInterface convert = new ConvertManager().GetConvertInterface();
             string project = TestFiles.Output("plan.xml");
-            Assert.True(convert.ConvertMpjxFileToTorbevexFile(TestFiles.Data("plan.xml"), m_torbevex));
-            Assert.True(convert.ConvertTorbevexFileToMpjxFile(m_torbevex, project));
+            Assert.True(new ConvertManager().GetConvertInterface().ConvertTorbevexFileToMpjxFile(m_torbevex, project));
             m_project = XDocument.Load(project);
         }
     }
@@ -181,6 +177,7 @@ namespace MpAndAdeptInterface.Tests
             Assert.Equal("First draft", TestFiles.Value(sketch, "Notes"));
             Assert.Equal("700", TestFiles.Value(sketch, "Priority"));
             Assert.Equal("100", TestFiles.Value(sketch, "PercentComplete"));
+            Assert.Equal("PT16H0M0S", TestFiles.Value(sketch, "Duration"));
         }
 
         [Fact]
@@ -220,7 +217,8 @@ namespace MpAndAdeptInterface.Tests
                 }
                 Assert.Equal(new[] { 100.0, 50.0 }, units);
             }
-            Assert.Equal(new[] { "1", "0.5" }, TestFiles.Items(m_project, "Assignments", "Assignment").Select(a => TestFiles.Value(a, "Units")));
+            Assert.Equal(new[] { "1:PT16H0M0S", "0.5:PT20H0M0S" }, TestFiles.Items(m_project, "Assignments", "Assignment")
+                .Select(a => TestFiles.Value(a, "Units") + ":" + TestFiles.Value(a, "RemainingWork")));
         }
 
         [Fact]

@@ -107,8 +107,7 @@ namespace MpAndAdeptInterface.Tests
         [Fact]
         public void ConvertingTorbevexToMsProjectRunsOnItsThreadAndEnablesTheButtonsAgain()
         {
-            string input = TestFiles.Output("plan.LZC");
-            Assert.True(new ConvertManager().GetConvertInterface().ConvertMpjxFileToTorbevexFile(TestFiles.Data("plan.xml"), input));
+            string input = TestFiles.TorbevexPlan("plan.LZC");
             string output = TestFiles.Output("plan.xml");
             using (WatchedForm form = new WatchedForm(input, output))
             {
@@ -153,8 +152,7 @@ namespace MpAndAdeptInterface.Tests
         [Fact]
         public void AtomWritesTheMsProjectFile()
         {
-            string input = TestFiles.Output("plan.lzc");
-            Assert.True(new ConvertManager().GetConvertInterface().ConvertMpjxFileToTorbevexFile(TestFiles.Data("plan.xml"), input));
+            string input = TestFiles.TorbevexPlan("plan.lzc");
             string output = TestFiles.Output("plan.mpx");
             RunProgram("atom", input, output);
             Assert.StartsWith("MPX,", File.ReadAllText(output));

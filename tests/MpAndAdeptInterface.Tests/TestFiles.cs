@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using MpConvetToAdeptInterface;
+using Xunit;
 
 namespace MpAndAdeptInterface.Tests
 {
@@ -23,6 +25,16 @@ namespace MpAndAdeptInterface.Tests
             string folder = Path.Combine(Path.GetTempPath(), "MpAndAdeptInterface.Tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return Path.Combine(folder, name);
+        }
+
+        /// <summary>
+        /// plan.xml converted to a new Torbevex file, under the given name.
+        /// </summary>
+        internal static string TorbevexPlan(string name)
+        {
+            string torbevex = Output(name);
+            Assert.True(new ConvertManager().GetConvertInterface().ConvertMpjxFileToTorbevexFile(Data("plan.xml"), torbevex));
+            return torbevex;
         }
 
         internal static List<XElement> Items(XDocument project, string list, string item)
