@@ -437,7 +437,7 @@ namespace MpConvetToAdeptInterface
                         
             //保存到目标文件
             bSuccess = doc.SaveFile(outputFile);
-            return true;
+            return bSuccess;
         }
         private bool GetMpResourcesToTorbevex(ProjectFile projectFile,
                                                     Baseline curPlan,

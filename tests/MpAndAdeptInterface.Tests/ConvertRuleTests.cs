@@ -41,6 +41,13 @@ namespace MpAndAdeptInterface.Tests
         }
 
         [Fact]
+        public void ATorbevexFileThatCannotBeSavedReturnsFalse()
+        {
+            string torbevex = Path.Combine(Path.GetDirectoryName(TestFiles.Output("plan.lzc")), "missing", "plan.lzc");
+            Assert.False(m_convert.ConvertMpjxFileToTorbevexFile(TestFiles.Data("plan.xml"), torbevex));
+        }
+
+        [Fact]
         public void MppIsTakenAsInputButRefusedAsOutput()
         {
             string mpp = TestFiles.Output("plan.MPP");

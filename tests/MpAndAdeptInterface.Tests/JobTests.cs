@@ -19,6 +19,11 @@ namespace MpAndAdeptInterface.Tests
     /// </summary>
     public class WindowTests
     {
+        public WindowTests()
+        {
+            TestFiles.KeepDisplayOpen();
+        }
+
         /// <summary>
         /// Form1 with the file names set as a button handler sets them, noting each title and each
         /// change of the Close button's state.
@@ -123,6 +128,11 @@ namespace MpAndAdeptInterface.Tests
     /// </summary>
     public class BatchTests
     {
+        public BatchTests()
+        {
+            TestFiles.KeepDisplayOpen();
+        }
+
         private static void RunProgram(params string[] arguments)
         {
             ProcessStartInfo start = new ProcessStartInfo("mono");

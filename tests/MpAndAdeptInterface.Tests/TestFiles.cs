@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using MpConvetToAdeptInterface;
 using Xunit;
@@ -14,6 +15,16 @@ namespace MpAndAdeptInterface.Tests
     internal static class TestFiles
     {
         internal static readonly XNamespace m_ns = "http://schemas.microsoft.com/project";
+
+        /// <summary>
+        /// Opens this process's connection to the X display, which Mono's Windows Forms keeps to the
+        /// end. Xvfb resets whenever its last client leaves, and a program that connects during a
+        /// reset can't open the display; while this process stays connected, it never resets.
+        /// </summary>
+        internal static void KeepDisplayOpen()
+        {
+            Application.EnableVisualStyles();
+        }
 
         internal static string Data(string name)
         {
