@@ -266,6 +266,23 @@ namespace
         return array;
     }
 
+    // A new handle on a task or resource of a plan, or 0, with the error noted, where there is none.
+    H *ElementOf(void *plan, Kind kind, int id, const char *what)
+    {
+        H *h = As(plan, K_PLAN);
+        if (!h)
+        {
+            return nullptr;
+        }
+        size_t count = (kind == K_TASK) ? h->m_doc->m_tasks.size() : h->m_doc->m_resources.size();
+        if (id < 0 || id >= static_cast<int>(count))
+        {
+            h->m_error = std::string("No ") + what + " with ID " + std::to_string(id);
+            return nullptr;
+        }
+        return NewHandle(kind, h->m_doc, id);
+    }
+
     // The file format: one record a line, fields separated by tabs, text fields escaped.
     std::string Escape(const std::string &text)
     {
@@ -609,16 +626,7 @@ extern "C"
 
     void *BlGetResource(void *plan, int id)
     {
-        H *h = As(plan, K_PLAN);
-        if (!h || id < 0 || id >= static_cast<int>(h->m_doc->m_resources.size()))
-        {
-            if (h)
-            {
-                h->m_error = "No resource with ID " + std::to_string(id);
-            }
-            return nullptr;
-        }
-        return NewHandle(K_RES, h->m_doc, id);
+        return ElementOf(plan, K_RES, id, "resource");
     }
 
     void *BlGetResources(void *plan)
@@ -656,16 +664,7 @@ extern "C"
 
     void *BlGetTask(void *plan, int id)
     {
-        H *h = As(plan, K_PLAN);
-        if (!h || id < 0 || id >= static_cast<int>(h->m_doc->m_tasks.size()))
-        {
-            if (h)
-            {
-                h->m_error = "No task with ID " + std::to_string(id);
-            }
-            return nullptr;
-        }
-        return NewHandle(K_TASK, h->m_doc, id);
+        return ElementOf(plan, K_TASK, id, "task");
     }
 
     void *BlGetBaseCalendar(void *plan)
