@@ -48,18 +48,27 @@ namespace MpAndAdeptInterfaceApplication
               
             // The direction depends only on the input extension, compared case-insensitively. For
             // "a.LZC", index is 1 and len is 5, so the 4 characters ".lzc" select tracker-to-XML.
-            // Any other extension, such as ".mpp", converts to the tracker format.
+            // Any other extension, such as ".mpp", or none, converts to the tracker format.
             int index = inputFileName.LastIndexOf('.');
 
             int len = inputFileName.Length;
-            string extend = inputFileName.Substring(index, len - index).ToLower();
-            if (extend == ".lzc")
+            string extend = (index < 0) ? "" : inputFileName.Substring(index, len - index).ToLower();
+            try
             {
-                inter.ConvertTorbevexFileToMpjxFile(inputFileName, outputFileName);
+                if (extend == ".lzc")
+                {
+                    inter.ConvertTorbevexFileToMpjxFile(inputFileName, outputFileName);
+                }
+                else
+                {
+                    inter.ConvertMpjxFileToTorbevexFile(inputFileName, outputFileName);
+                }
             }
-            else
+            catch (Exception ex)
             {
-                inter.ConvertMpjxFileToTorbevexFile(inputFileName, outputFileName);
+                // A file that can't be read or written ends the conversion with its message, shown
+                // on the UI thread, and not the program.
+                this.Invoke(new MethodInvoker(delegate { MessageBox.Show(this, ex.Message, "MS Project file convert tool"); }));
             }
 
 

@@ -121,6 +121,33 @@ namespace MpAndAdeptInterface.Tests
             }
             Assert.Equal("Sketch", TestFiles.Value(TestFiles.Items(XDocument.Load(output), "Tasks", "Task")[2], "Name"));
         }
+
+        [Fact]
+        public void AConversionThatThrowsShowsItsMessageAndEnablesTheButtonsAgain()
+        {
+            string input = TestFiles.Output("plan.xml");
+            File.WriteAllText(input, "<Project");
+            List<string> boxes = new List<string>();
+            using (WatchedForm form = new WatchedForm(input, TestFiles.Output("plan.lzc")))
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer())
+            {
+                // Closes the message box that the conversion shows, noting its caption.
+                timer.Interval = 50;
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.OfType<Form>().Where(f => !(f is Form1)).ToList())
+                    {
+                        boxes.Add(box.Text);
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                form.Convert();
+                Assert.Equal(new[] { "MS Project file convert tool" }, boxes);
+                Assert.Equal(new[] { false, true }, form.m_closeEnabled);
+                Assert.True(form.Controls.OfType<Button>().All(b => b.Enabled));
+            }
+        }
     }
 
     /// <summary>
