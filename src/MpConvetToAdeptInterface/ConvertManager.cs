@@ -327,8 +327,8 @@ namespace MpConvetToAdeptInterface
             int icount = inputFile.LastIndexOf('.');
             int ilength = inputFile.Length;
             // The extension is everything from the last dot, compared case-insensitively. For
-            // example, "Plan.MPP" gives ".mpp".
-            tb = inputFile.Substring(icount, ilength - icount);
+            // example, "Plan.MPP" gives ".mpp", and a name without a dot has none.
+            tb = (icount < 0) ? "" : inputFile.Substring(icount, ilength - icount);
             tb = tb.ToLower();
             switch (tb)
             {
@@ -345,7 +345,7 @@ namespace MpConvetToAdeptInterface
             //判断输出文件类型
             icount = outputFile.LastIndexOf('.');
             ilength = outputFile.Length;
-            tb = outputFile.Substring(icount, ilength - icount);
+            tb = (icount < 0) ? "" : outputFile.Substring(icount, ilength - icount);
             tb = tb.ToLower();
             switch (tb)
             {
@@ -632,10 +632,14 @@ namespace MpConvetToAdeptInterface
             {
                 //获得mpjx工程中的控制孩子的前导
                 net.sf.mpxj.Task mpTask = (net.sf.mpxj.Task)vTaskList.get(i);
-                // This is the MPXJ ID of the task that owns the predecessor list. It must already
-                // be in taskIDMap, or the indexer below throws KeyNotFoundException.
+                // This is the MPXJ ID of the task that owns the predecessor list. A task outside
+                // the copied hierarchy is not in taskIDMap, and its relations are left out.
                 int iTorbevexSuccessorTaskId = mpTask.getUniqueID().intValue();
                 bool bSuccess = taskIDMap.ContainsKey(iTorbevexSuccessorTaskId);
+                if (bSuccess == false)
+                {
+                    continue;
+                }
                 java.util.List pridecessors = mpTask.getPredecessors();
 
                 if (pridecessors != null)
@@ -644,10 +648,14 @@ namespace MpConvetToAdeptInterface
                     {
                         //将这些关系依次传递给Torbevex
                         net.sf.mpxj.Relation pridecessor = (net.sf.mpxj.Relation)pridecessors.get(j);
-                        // The relation's target task is the other end of the link. Its MPXJ ID
-                        // must also have been mapped.
+                        // The relation's target task is the other end of the link. A relation to
+                        // a task that was not mapped is left out.
                         int iMpPridecessorTaskId = pridecessor.getTargetTask().getUniqueID().intValue();
                         bSuccess = taskIDMap.ContainsKey(iMpPridecessorTaskId);
+                        if (bSuccess == false)
+                        {
+                            continue;
+                        }
 
                         int iDestTorbevexPridecessorTaskId = taskIDMap[iTorbevexSuccessorTaskId];
                         Task taskPred = new Task();
@@ -658,11 +666,27 @@ namespace MpConvetToAdeptInterface
                         bSuccess = curPlan.GetTask(iDestTorbevexSuccessorTaskId, taskSucc);
 
                         Duration duration = pridecessor.getLag();
-                        // The lag is scaled by one workday's seconds regardless of the lag's own
-                        // unit. For example, a lag of 2 with 28800 s per workday gives 57600 s.
-                        // The product is truncated to int when linking.
+                        // Hours and minutes give their seconds; the longer units are scaled by one
+                        // workday's seconds, 5 workdays to a week and 20 to a month. For example, a
+                        // lag of 2 days with 28800 s per workday gives 57600 s, and one of 2 hours
+                        // 7200 s. The result is truncated to int when linking.
                         long seconds = GetMpWorkDaySeconds(projectFile);
                         double lag = (double)seconds * duration.getDuration();
+                        switch (duration.getUnits().ToString().ToLower())
+                        {
+                            case "h":
+                                lag = duration.getDuration() * 60L * 60L;
+                                break;
+                            case "m":
+                                lag = duration.getDuration() * 60L;
+                                break;
+                            case "w":
+                                lag = lag * 5;
+                                break;
+                            case "mo":
+                                lag = lag * 20;
+                                break;
+                        }
                         int iType = ConvertRelationType(pridecessor.getType().getValue(), 0);
 
                         using (TaskRelationship taskRelationShip = new TaskRelationship())
@@ -676,6 +700,8 @@ namespace MpConvetToAdeptInterface
                                                 (int)lag,
                                                 taskRelationShip);
                         }
+                        taskPred.Dispose();
+                        taskSucc.Dispose();
                     }
                 }
             }
@@ -697,15 +723,22 @@ namespace MpConvetToAdeptInterface
             {
                 //获得mpjx工程中的资源分配任务
                 net.sf.mpxj.ResourceAssignment mpAssign = (net.sf.mpxj.ResourceAssignment)vAssign.get(i);
-                // Both the task and the resource must have been mapped. Tasks outside the copied
-                // hierarchy, or assignments to unnamed resources, make the indexer throw
-                // KeyNotFoundException.
+                // Both the task and the resource must have been mapped. Assignments on tasks
+                // outside the copied hierarchy, or to unnamed resources, are left out.
                 int iMpTaskId = mpAssign.getTask().getUniqueID().intValue();
                 bool bSuccess;
+                if (taskIDMap.ContainsKey(iMpTaskId) == false)
+                {
+                    continue;
+                }
                 Task taskAssign = new Task();
                 bSuccess = curPlan.GetTask(taskIDMap[iMpTaskId], taskAssign);
 
                 int iMpResourceId = mpAssign.getResource().getUniqueID().intValue();
+                if (resourceIDMap.ContainsKey(iMpResourceId) == false)
+                {
+                    continue;
+                }
                 using (Resource resourceAssign = new Resource())
                 {
                     bSuccess = curPlan.GetResource(resourceIDMap[iMpResourceId], resourceAssign);
@@ -759,14 +792,12 @@ namespace MpConvetToAdeptInterface
                             // Every day from the start instant up to, but not including, the end
                             // instant is marked working or non-working. An exception from 00:00 to
                             // 23:59 of one day marks that single day. An exception whose end is
-                            // not after its start marks nothing.
+                            // not after its start marks nothing. A day that can't be marked is
+                            // skipped, as a date that can't be converted is in the other direction.
                             while (fromDate1 < toDate1)
                             {
                                 bSuccess = calendar.SISpecifyDay(fromDate1, isWorking);
-                                if (bSuccess)
-                                {
-                                    fromDate1 = fromDate1.AddDays(1);
-                                }
+                                fromDate1 = fromDate1.AddDays(1);
                             }
                         }
                     }
@@ -858,14 +889,12 @@ namespace MpConvetToAdeptInterface
 
                                         // The range is treated the same way as for the base
                                         // calendar: each day from the start up to, but not
-                                        // including, the end instant.
+                                        // including, the end instant, skipping a day that can't
+                                        // be marked.
                                         while (fromDate1 < toDate1)
                                         {
                                             bSuccess = calendarResource.SISpecifyDay(fromDate1, isWorking);
-                                            if (bSuccess)
-                                            {
-                                                fromDate1 = fromDate1.AddDays(1);
-                                            }
+                                            fromDate1 = fromDate1.AddDays(1);
                                         }
                                     }
                                 }
@@ -898,7 +927,7 @@ namespace MpConvetToAdeptInterface
             //判断输入文件类型
             int icount = inputFile.LastIndexOf('.');
             int ilength = inputFile.Length;
-            tb = inputFile.Substring(icount, ilength - icount);
+            tb = (icount < 0) ? "" : inputFile.Substring(icount, ilength - icount);
             tb = tb.ToLower();
             switch (tb)
             {
@@ -911,7 +940,7 @@ namespace MpConvetToAdeptInterface
             //判断输出文件类型
             icount = outputFile.LastIndexOf('.');
             ilength = outputFile.Length;
-            tb = outputFile.Substring(icount, ilength - icount);
+            tb = (icount < 0) ? "" : outputFile.Substring(icount, ilength - icount);
             tb = tb.ToLower();
             // Only formats that MPXJ can write are allowed. Binary .mpp and .mpd are accepted as
             // input but rejected as output.
@@ -1442,6 +1471,9 @@ namespace MpConvetToAdeptInterface
                         }
                         if (h != null)
                         {
+                            // A working day gets a new, empty hours entry, so that none of its
+                            // default ranges stays beside the work sections.
+                            h = mpxjCalendar.addCalendarHours(net.sf.mpxj.Day.getInstance(j + 1));
                             for (int i = 0; i < shifts.Length; i++)
                             {
                                 DateTime fromTime = shifts[i].m_tmShiftStart;
@@ -1472,8 +1504,8 @@ namespace MpConvetToAdeptInterface
 
                                 net.sf.mpxj.DateRange range = new net.sf.mpxj.DateRange(fromTime2, toTime2);
 
-                                // Existing default ranges are overwritten in order. Shifts beyond
-                                // their count are appended.
+                                // The new entry holds no ranges, so each shift is appended after
+                                // the ones before it.
                                 if (i < h.getRangeCount())
                                 {
                                     h.setRange(i, range);

@@ -54,6 +54,16 @@ namespace net.sf.mpxj
             m_baseCalendar = baseCalendar;
         }
 
+        /// <summary>
+        /// A new hours entry without ranges for the day, in place of the one it had.
+        /// </summary>
+        public ProjectCalendarHours addCalendarHours(Day day)
+        {
+            ProjectCalendarHours hours = new ProjectCalendarHours();
+            m_hours[day.m_value - 1] = hours;
+            return hours;
+        }
+
         public void setWorkingDay(Day day, DayType type)
         {
             m_default[day.m_value - 1] = (type == DayType.DEFAULT);

@@ -70,6 +70,52 @@ namespace MpAndAdeptInterface.Tests
             Assert.False(File.Exists(output));
         }
 
+        /// <summary>
+        /// An MS Project XML plan converted to a Torbevex file and back to MS Project XML.
+        /// </summary>
+        private XDocument ConvertedBack(XDocument plan)
+        {
+            string input = TestFiles.Output("plan.xml");
+            plan.Save(input);
+            string torbevex = TestFiles.Output("plan.lzc");
+            string xml = TestFiles.Output("plan.xml");
+            Assert.True(m_convert.ConvertMpjxFileToTorbevexFile(input, torbevex));
+            Assert.True(m_convert.ConvertTorbevexFileToMpjxFile(torbevex, xml));
+            return XDocument.Load(xml);
+        }
+
+        [Fact]
+        public void AWorkDayOfOneSectionComesBackWithThatSectionAlone()
+        {
+            XNamespace ns = TestFiles.m_ns;
+            XDocument plan = XDocument.Load(TestFiles.Data("plan.xml"));
+            plan.Descendants(ns + "WeekDay").First(d => TestFiles.Value(d, "DayType") == "2").Element(ns + "WorkingTimes").ReplaceNodes(
+                new XElement(ns + "WorkingTime", new XElement(ns + "FromTime", "09:00:00"), new XElement(ns + "ToTime", "17:00:00")));
+            XDocument project = ConvertedBack(plan);
+
+            XElement monday = XmlRoundTripTests.Calendar(project, TestFiles.Value(project.Root, "CalendarUID"))
+                .Descendants(ns + "WeekDay").First(d => TestFiles.Value(d, "DayType") == "2");
+            Assert.Equal(new[] { "09:00:00", "17:00:00" }, monday.Descendants(ns + "WorkingTime").SelectMany(t => t.Elements().Select(e => e.Value)));
+        }
+
+        [Fact]
+        public void TasksOutsideTheFirstTopLevelTaskAndUnnamedResourcesAreLeftOutWithTheirLinksAndAssignments()
+        {
+            XNamespace ns = TestFiles.m_ns;
+            XDocument plan = XDocument.Load(TestFiles.Data("plan.xml"));
+            plan.Root.Element(ns + "Tasks").Add(new XElement(ns + "Task", new XElement(ns + "UID", 8), new XElement(ns + "Name", "Party"),
+                new XElement(ns + "OutlineLevel", 0), new XElement(ns + "PredecessorLink", new XElement(ns + "PredecessorUID", 7))));
+            TestFiles.Task(plan, "Review").Add(new XElement(ns + "PredecessorLink", new XElement(ns + "PredecessorUID", 8)));
+            plan.Root.Element(ns + "Assignments").Add(
+                new XElement(ns + "Assignment", new XElement(ns + "TaskUID", 8), new XElement(ns + "ResourceUID", 1)),
+                new XElement(ns + "Assignment", new XElement(ns + "TaskUID", 3), new XElement(ns + "ResourceUID", 0)));
+            XDocument project = ConvertedBack(plan);
+            List<XElement> tasks = TestFiles.Items(project, "Tasks", "Task");
+            Assert.DoesNotContain("Party", tasks.Select(t => TestFiles.Value(t, "Name")));
+            Assert.Equal(6, tasks.Elements(ns + "PredecessorLink").Count());
+            Assert.Equal(2, TestFiles.Items(project, "Assignments", "Assignment").Count);
+        }
+
         [Fact]
         public void AnMpxRoundTripKeepsTasksLinksResourcesAssignmentsAndCalendars()
         {
@@ -202,7 +248,7 @@ namespace MpAndAdeptInterface.Tests
             IEnumerable<string> links = TestFiles.Items(m_project, "Tasks", "Task").SelectMany(t =>
                 t.Elements(TestFiles.m_ns + "PredecessorLink").Select(l => TaskName(TestFiles.Value(l, "PredecessorUID"))
                     + " " + TestFiles.Value(l, "Type") + " " + TestFiles.Value(l, "LinkLag") + " " + TestFiles.Value(t, "Name")));
-            Assert.Equal(new[] { "Sketch 1 0 Review", "Design 1 4800 Build", "Build 3 0 Test", "Build 0 0 Docs",
+            Assert.Equal(new[] { "Sketch 1 1200 Review", "Design 1 4800 Build", "Build 3 0 Test", "Build 0 0 Docs",
                 "Test 2 0 Docs", "Docs 1 0 Done" }, links);
         }
 
