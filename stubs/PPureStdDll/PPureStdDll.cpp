@@ -12,8 +12,6 @@
 #include <algorithm>
 #include <cmath>
 #include <cstdint>
-#include <cstdlib>
-#include <cstring>
 #include <fstream>
 #include <locale>
 #include <map>
@@ -137,11 +135,13 @@ namespace
         return (h->m_id < 0) ? &h->m_doc->m_base : &h->m_doc->m_resources[h->m_id].m_calendar;
     }
 
-    char *Copy(const std::string &text)
+    // The text that a getter returns stays the engine's, in a buffer of the calling thread that
+    // the next getter call on that thread replaces; the caller copies it and frees nothing.
+    const char *Copy(const std::string &text)
     {
-        char *result = static_cast<char *>(std::malloc(text.size() + 1));
-        std::memcpy(result, text.c_str(), text.size() + 1);
-        return result;
+        thread_local std::string buffer;
+        buffer = text;
+        return buffer.c_str();
     }
 
     std::string Text(const char *text)
@@ -605,7 +605,7 @@ extern "C"
         return new H(h->m_items[index]);
     }
 
-    char *EeGetErrorContext(void *handle)
+    const char *EeGetErrorContext(void *handle)
     {
         H *h = static_cast<H *>(handle);
         return Copy(h ? h->m_error : std::string());
@@ -742,9 +742,9 @@ extern "C"
 
     // ---- Tasks ---------------------------------------------------------------------------------
 
-    char *TaGetName(void *task) { TaskData *t = TaskOf(task); return Copy(t ? t->m_name : std::string()); }
+    const char *TaGetName(void *task) { TaskData *t = TaskOf(task); return Copy(t ? t->m_name : std::string()); }
     void TaSetName(void *task, const char *value) { TaskData *t = TaskOf(task); if (t) t->m_name = Text(value); }
-    char *TaGetNote(void *task) { TaskData *t = TaskOf(task); return Copy(t ? t->m_note : std::string()); }
+    const char *TaGetNote(void *task) { TaskData *t = TaskOf(task); return Copy(t ? t->m_note : std::string()); }
     void TaSetNote(void *task, const char *value) { TaskData *t = TaskOf(task); if (t) t->m_note = Text(value); }
     double TaGetPercentComplete(void *task) { TaskData *t = TaskOf(task); return t ? t->m_percent : 0.0; }
     void TaSetPercentComplete(void *task, double value) { TaskData *t = TaskOf(task); if (t) t->m_percent = value; }
@@ -822,7 +822,7 @@ extern "C"
 
     // ---- Resources -----------------------------------------------------------------------------
 
-    char *ResoGetName(void *res) { ResData *r = ResOf(res); return Copy(r ? r->m_name : std::string()); }
+    const char *ResoGetName(void *res) { ResData *r = ResOf(res); return Copy(r ? r->m_name : std::string()); }
     void ResoSetName(void *res, const char *value) { ResData *r = ResOf(res); if (r) r->m_name = Text(value); }
     void ResoSetNote(void *res, const char *value) { ResData *r = ResOf(res); if (r) r->m_note = Text(value); }
     double ResoGetCost(void *res) { ResData *r = ResOf(res); return r ? r->m_cost : 0.0; }

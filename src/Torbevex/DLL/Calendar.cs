@@ -38,17 +38,17 @@ namespace Torbevex.DLL
         private static extern bool /*BOOL*/ CaldSIAddMonthRule(System.IntPtr /*HADEPTCAL*/ hCald, string /*PCTBSTR*/ szRuleName, int nMonthDay, int /*BOOL*/ bIsSpecifiedWorkDay, int nEffectMonth);
         
         /// <summary>
-        /// Duration and second counts use a 64-bit long for PRLONG, matching the calc methods
-        /// below.
+        /// Duration and second counts are a native PRLONG, a 32-bit int as everywhere else; the
+        /// calc methods below take and give a long and convert it.
         /// </summary>
         [System.Runtime.InteropServices.DllImport("PPureStdDll.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, EntryPoint = "CaldSICalcDuration")]
-        private static extern long /*PRLONG*/ CaldSICalcDuration(System.IntPtr /*HCALD*/ hCald, double /*real8*/ from, double /*real8*/ to);
+        private static extern int /*PRLONG*/ CaldSICalcDuration(System.IntPtr /*HCALD*/ hCald, double /*real8*/ from, double /*real8*/ to);
 
         [System.Runtime.InteropServices.DllImport("PPureStdDll.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, EntryPoint = "CaldSICalcStartTime")]
-        private static extern double /*real8*/ CaldSICalcStartTime(System.IntPtr /*HCALD*/ hCald, double /*real8*/ tFinishTime, long /*PRLONG*/ nSeconds);
+        private static extern double /*real8*/ CaldSICalcStartTime(System.IntPtr /*HCALD*/ hCald, double /*real8*/ tFinishTime, int /*PRLONG*/ nSeconds);
         
         [System.Runtime.InteropServices.DllImport("PPureStdDll.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, EntryPoint = "CaldSICalcFinishTime")]
-        private static extern double /*real8*/ CaldSICalcFinishTime(System.IntPtr /*HCALD*/ hCald, double /*real8*/ tStartTime, long /*PRLONG*/ nSeconds);
+        private static extern double /*real8*/ CaldSICalcFinishTime(System.IntPtr /*HCALD*/ hCald, double /*real8*/ tStartTime, int /*PRLONG*/ nSeconds);
         
         [System.Runtime.InteropServices.DllImport("PPureStdDll.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, EntryPoint = "CaldSIAddWeekRule")]
         private static extern bool /*BOOL*/ CaldSIAddWeekRule(System.IntPtr /*HADEPTCAL*/ hCald, string /*PCTBSTR*/ szRuleName, int nWeekDay, int /*BOOL*/ bIsSpecifiedWorkDay, int nEffectMonth, int nEffectWeek);
@@ -63,8 +63,7 @@ namespace Torbevex.DLL
         private static extern System.IntPtr /*HVTCALDAY*/ CaldGetSpecifiedDays(System.IntPtr /*HCALD*/ hCald);
 
         /// <summary>
-        /// This entry point declares its PRLONG as int, unlike the long used by the other
-        /// calculations.
+        /// This entry point declares its PRLONG as int, as the other calculations do.
         /// </summary>
         [System.Runtime.InteropServices.DllImport("PPureStdDll.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, EntryPoint = "CaldGetWorkSecondsOfStandardWorkDay")]
         private static extern int /*PRLONG*/ CaldGetWorkSecondsOfStandardWorkDay(System.IntPtr /*HCALD*/ hCald);
@@ -150,11 +149,11 @@ namespace Torbevex.DLL
         /// Works backwards from the finish time by nSeconds; DateTime.MinValue is returned when no
         /// handle is held.
         /// </summary>
-        public System.DateTime SICalcStartTime(System.DateTime tFinishTime, long nSeconds) { if (m_handle == System.IntPtr.Zero) return DateTime.MinValue; double t = Component.ConvertToDllDate(tFinishTime); double r = CaldSICalcStartTime(m_handle, t, nSeconds); return Component.ConvertToDotNetDate(r); }
+        public System.DateTime SICalcStartTime(System.DateTime tFinishTime, long nSeconds) { if (m_handle == System.IntPtr.Zero) return DateTime.MinValue; double t = Component.ConvertToDllDate(tFinishTime); double r = CaldSICalcStartTime(m_handle, t, (int)nSeconds); return Component.ConvertToDotNetDate(r); }
         /// <summary>
         /// Works forwards from the start time by nSeconds, with the same MinValue fallback.
         /// </summary>
-        public System.DateTime SICalcFinishTime(System.DateTime tStartTime, long nSeconds) { if (m_handle == System.IntPtr.Zero) return DateTime.MinValue; double t = Component.ConvertToDllDate(tStartTime); double r = CaldSICalcFinishTime(m_handle, t, nSeconds); return Component.ConvertToDotNetDate(r); }
+        public System.DateTime SICalcFinishTime(System.DateTime tStartTime, long nSeconds) { if (m_handle == System.IntPtr.Zero) return DateTime.MinValue; double t = Component.ConvertToDllDate(tStartTime); double r = CaldSICalcFinishTime(m_handle, t, (int)nSeconds); return Component.ConvertToDotNetDate(r); }
         
         public bool SIAddWeekRule(string szRuleName, int nWeekDay, bool bIsSpecifiedWorkDay, int nEffectMonth, int nEffectWeek) { if (m_handle == System.IntPtr.Zero) return false; return CaldSIAddWeekRule(m_handle, szRuleName, nWeekDay, bIsSpecifiedWorkDay ? 1 : 0, nEffectMonth, nEffectWeek); }
         

@@ -14,8 +14,10 @@ namespace Torbevex.DLL
         // Common
         [DllImport("PPureStdDll.dll")]
         private static extern int CruGetRuleType(IntPtr hRule);
+        // The engine keeps the text that it returns, so it comes back as a pointer and is copied
+        // by the caller; a string return would have the marshaller free it.
         [DllImport("PPureStdDll.dll")]
-        static extern string CruGetName(IntPtr hRule);
+        static extern IntPtr CruGetName(IntPtr hRule);
         [DllImport("PPureStdDll.dll")]
         static extern void CruSetName(IntPtr hRule, String lpszNewValue);
 
@@ -84,7 +86,7 @@ namespace Torbevex.DLL
                 {
                     return "";
                 }
-                return CruGetName(m_handle);
+                return Marshal.PtrToStringAnsi(CruGetName(m_handle));
             }
             set
             {

@@ -25,7 +25,7 @@ namespace Torbevex.DLL
         [DllImport("PPureStdDll.dll")]
         extern static int AFileGetErrorCode(IntPtr hFile);
         [DllImport("PPureStdDll.dll")]
-        extern static String AFileGetErrorContext(IntPtr hFile);
+        extern static IntPtr AFileGetErrorContext(IntPtr hFile);
         [DllImport("PPureStdDll.dll")]
         extern static void AFileResetErrorCode(IntPtr hFile);
 
@@ -320,7 +320,7 @@ namespace Torbevex.DLL
             {
                 return "";
             }
-            return AFileGetErrorContext(m_handle);
+            return Marshal.PtrToStringAnsi(AFileGetErrorContext(m_handle));
         }
         /// <summary>
         /// rInfo receives a handle only when the name is found; otherwise it is left unchanged.

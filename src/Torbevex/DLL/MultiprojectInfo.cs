@@ -49,21 +49,21 @@ namespace Torbevex.DLL
         private static extern double /*real8*/ MpGetCCCriticalChainCompleted(System.IntPtr /*HMPINFO*/ hMpInfo);
 
         /// <summary>
-        /// PRLONG is declared as a 64-bit C# long here; both sides must agree on this width or the
-        /// returned values are misread.
+        /// PRLONG is the native 32-bit long, declared as a C# int; both sides must agree on this
+        /// width or the returned values are misread.
         /// </summary>
         [System.Runtime.InteropServices.DllImport("PPureStdDll.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, EntryPoint = "MpGetCCProjectBufferSize")]
-        private static extern long /*PRLONG*/ MpGetCCProjectBufferSize(System.IntPtr /*HMPINFO*/ hMpInfo);
+        private static extern int /*PRLONG*/ MpGetCCProjectBufferSize(System.IntPtr /*HMPINFO*/ hMpInfo);
         [System.Runtime.InteropServices.DllImport("PPureStdDll.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, EntryPoint = "MpCCGetProjectBufferTask")]
         private static extern System.IntPtr /*ADEPTTASKCONTROL*/ MpCCGetProjectBufferTask(System.IntPtr /*HMPINFO*/ hMpInfo);
         [System.Runtime.InteropServices.DllImport("PPureStdDll.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, EntryPoint = "MpCCGetCriticalChainLength")]
-        private static extern long /*PRLONG*/ MpCCGetCriticalChainLength(System.IntPtr /*HMPINFO*/ hMpInfo);
+        private static extern int /*PRLONG*/ MpCCGetCriticalChainLength(System.IntPtr /*HMPINFO*/ hMpInfo);
         /// <summary>
         /// Returns the buffer task handle after inserting or updating, or zero when the native call
         /// produces none.
         /// </summary>
         [System.Runtime.InteropServices.DllImport("PPureStdDll.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, EntryPoint = "MpCCInsertOrUpdateProjectBuffer")]
-        private static extern System.IntPtr /*ADEPTTASKCONTROL*/ MpCCInsertOrUpdateProjectBuffer(System.IntPtr /*HMPINFO*/ hMpInfo, long /*PRLONG*/ nBufferSize);
+        private static extern System.IntPtr /*ADEPTTASKCONTROL*/ MpCCInsertOrUpdateProjectBuffer(System.IntPtr /*HMPINFO*/ hMpInfo, int /*PRLONG*/ nBufferSize);
         [System.Runtime.InteropServices.DllImport("PPureStdDll.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, EntryPoint = "MpGetRootTask")]
         private static extern System.IntPtr /*ADEPTTASKCONTROL*/ MpGetRootTask(System.IntPtr /*HMPINFO*/ hMpInfo);
         [System.Runtime.InteropServices.DllImport("PPureStdDll.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, EntryPoint = "MpCCGetStatusDate")]
@@ -117,7 +117,7 @@ namespace Torbevex.DLL
         /// rTask takes over the returned handle only on success; a zero handle or a zero result
         /// leaves it as it was.
         /// </summary>
-        public bool CCInsertOrUpdateProjectBuffer(long nBufferSize, Task rTask) { if (m_handle == System.IntPtr.Zero) return false; System.IntPtr h = MpCCInsertOrUpdateProjectBuffer(m_handle, nBufferSize);  if (h == System.IntPtr.Zero) return false; rTask.TransferHandle(h); return true; }
+        public bool CCInsertOrUpdateProjectBuffer(long nBufferSize, Task rTask) { if (m_handle == System.IntPtr.Zero) return false; System.IntPtr h = MpCCInsertOrUpdateProjectBuffer(m_handle, (int)nBufferSize);  if (h == System.IntPtr.Zero) return false; rTask.TransferHandle(h); return true; }
         /// <summary>
         /// On false rTask is unchanged, so callers must check the result before using it.
         /// </summary>

@@ -10,7 +10,7 @@ namespace Torbevex.DLL
     {
         #region Implementation-defined DLL import function
         [DllImport("PPureStdDll.dll")]
-        static extern string PropGetName(IntPtr hProp);
+        static extern IntPtr PropGetName(IntPtr hProp);
 
         [DllImport("PPureStdDll.dll")]
         static extern void PropSetName(IntPtr hProp,
@@ -36,7 +36,7 @@ namespace Torbevex.DLL
                     // from a real empty name.
                     return "";
                 }
-                return PropGetName(m_handle);
+                return Marshal.PtrToStringAnsi(PropGetName(m_handle));
             }
             set
             {

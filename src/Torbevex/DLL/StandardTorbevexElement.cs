@@ -13,13 +13,13 @@ namespace Torbevex.DLL
         static extern int EeGetErrorCode(IntPtr handle);
 
         [DllImport("PPureStdDll.dll", EntryPoint = "EeGetErrorContext", CharSet = CharSet.Ansi)]
-        static extern string EeGetErrorContext(IntPtr handle);
+        static extern IntPtr EeGetErrorContext(IntPtr handle);
 
         [DllImport("PPureStdDll.dll", EntryPoint = "EeResetErrorCode", CharSet = CharSet.Ansi)]
         static extern void EeResetErrorCode(IntPtr handle);
 
         [DllImport("PPureStdDll.dll", EntryPoint = "EeGetErrorSrcFilename", CharSet = CharSet.Ansi)]
-        static extern string EeGetErrorSrcFilename(IntPtr handle);
+        static extern IntPtr EeGetErrorSrcFilename(IntPtr handle);
 
         [DllImport("PPureStdDll.dll", EntryPoint = "EeGetErrorSrcFileLine", CharSet = CharSet.Ansi)]
         static extern int EeGetErrorSrcFileLine(IntPtr handle);
@@ -97,7 +97,7 @@ namespace Torbevex.DLL
             {
                 return "";
             }
-            return EeGetErrorContext(m_handle);
+            return Marshal.PtrToStringAnsi(EeGetErrorContext(m_handle));
         }
 
         public void ResetError()
@@ -115,7 +115,7 @@ namespace Torbevex.DLL
             {
                 return "";
             }
-            return EeGetErrorSrcFilename(m_handle);
+            return Marshal.PtrToStringAnsi(EeGetErrorSrcFilename(m_handle));
         }
 
         public int GetErrorSrcFileLine()

@@ -15,17 +15,18 @@ namespace Torbevex.DLL
         /// <summary>
         /// Every import uses CharSet.Ansi, so managed strings are converted to the system's ANSI
         /// code page on the way in and out. Characters with no mapping in that code page do not
-        /// survive a round trip through names, notes or string properties.
+        /// survive a round trip through names, notes or string properties. Text that the engine
+        /// returns stays the engine's: it comes back as a pointer and is copied, not freed.
         /// </summary>
         [DllImport("PPureStdDll.dll", CharSet = CharSet.Ansi)]
-        extern static private string TaGetName(IntPtr hTask);
+        extern static private IntPtr TaGetName(IntPtr hTask);
 
         [DllImport("PPureStdDll.dll", CharSet = CharSet.Ansi)]
         extern static private void TaSetName(IntPtr hTask, string lpszNewValue);
 
 
         [DllImport("PPureStdDll.dll", CharSet = CharSet.Ansi)]
-        extern static private string TaGetNote(IntPtr hTask);
+        extern static private IntPtr TaGetNote(IntPtr hTask);
 
         [DllImport("PPureStdDll.dll", CharSet = CharSet.Ansi)]
         extern static private void TaSetNote(IntPtr hTask, string lpszNewValue);
@@ -90,7 +91,7 @@ namespace Torbevex.DLL
         extern static private IntPtr TaGetPredecessors(IntPtr hTask);
 
         [DllImport("PPureStdDll.dll", CharSet = CharSet.Ansi)]
-        extern static private string TaGetStringProperty(IntPtr hTask, string szPropertyName);
+        extern static private IntPtr TaGetStringProperty(IntPtr hTask, string szPropertyName);
 
         [DllImport("PPureStdDll.dll", CharSet = CharSet.Ansi)]
         extern static private bool TaSetStringProperty(IntPtr hTask, string szPropertyName, string szValue);
@@ -180,7 +181,7 @@ namespace Torbevex.DLL
         extern static private bool TaMoveOutlineTaskStartTime(IntPtr hTask, double date);
 
         [DllImport("PPureStdDll.dll", CharSet = CharSet.Ansi)]
-        extern static private string TaGetWBSCode(IntPtr hTask);
+        extern static private IntPtr TaGetWBSCode(IntPtr hTask);
 
         [DllImport("PPureStdDll.dll", CharSet = CharSet.Ansi)]
         extern static private int TaGetWBSOrder(IntPtr hTask);
@@ -260,7 +261,7 @@ namespace Torbevex.DLL
                 {
                     return "";
                 }
-                return TaGetName(m_handle);
+                return Marshal.PtrToStringAnsi(TaGetName(m_handle));
             }
             set
             {
@@ -279,7 +280,7 @@ namespace Torbevex.DLL
                 {
                     return "";
                 }
-                return TaGetNote(m_handle);
+                return Marshal.PtrToStringAnsi(TaGetNote(m_handle));
             }
             set
             {
@@ -478,7 +479,7 @@ namespace Torbevex.DLL
             {
                 return "";
             }
-            return TaGetStringProperty(m_handle, szPropertyName);
+            return Marshal.PtrToStringAnsi(TaGetStringProperty(m_handle, szPropertyName));
         }
 
         public bool SetStringProperty(string szPropertyName, string szValue)
@@ -806,7 +807,7 @@ namespace Torbevex.DLL
             {
                 return "";
             }
-            return TaGetWBSCode(m_handle);
+            return Marshal.PtrToStringAnsi(TaGetWBSCode(m_handle));
         }
         /// <summary>
         /// -1 for a zero handle; any other value is the engine's order number.

@@ -12,14 +12,14 @@ namespace Torbevex.DLL
     public class Resource : StandardTorbevexElement
     {
         [DllImport("PPureStdDll.dll")]
-        static extern string ResoGetName(IntPtr hRes);
+        static extern IntPtr ResoGetName(IntPtr hRes);
         public string Name
         {
             get
             {
                 if (m_handle == IntPtr.Zero)
                     return "";
-                return ResoGetName(m_handle);
+                return Marshal.PtrToStringAnsi(ResoGetName(m_handle));
             }
             set
             {
@@ -31,14 +31,14 @@ namespace Torbevex.DLL
         [DllImport("PPureStdDll.dll")]
         static extern void ResoSetName(IntPtr hRes,string lpszNewValue);
         [DllImport("PPureStdDll.dll")]
-        static extern string ResoGetNote(IntPtr hRes);
+        static extern IntPtr ResoGetNote(IntPtr hRes);
         public string Note
         {
             get
             {
                 if (m_handle == IntPtr.Zero)
                     return "";
-                return ResoGetNote(m_handle);
+                return Marshal.PtrToStringAnsi(ResoGetNote(m_handle));
             }
             set
             {
@@ -111,7 +111,7 @@ namespace Torbevex.DLL
         [DllImport("PPureStdDll.dll")]
         static extern void ResoSetCostPerUse(IntPtr hRes, double newValue);
         [DllImport("PPureStdDll.dll")]
-        static extern string ResoGetType(IntPtr hRes);
+        static extern IntPtr ResoGetType(IntPtr hRes);
         [DllImport("PPureStdDll.dll")]
         static extern void ResoSetType(IntPtr hRes, string lpszNewValue);
         public string ResType
@@ -120,7 +120,7 @@ namespace Torbevex.DLL
             {
                 if (m_handle == IntPtr.Zero)
                     return "";
-                return ResoGetType(m_handle);
+                return Marshal.PtrToStringAnsi(ResoGetType(m_handle));
             }
             set
             {
@@ -130,7 +130,7 @@ namespace Torbevex.DLL
             }
         }
         [DllImport("PPureStdDll.dll")]
-        static extern string ResoGetStringProperty(IntPtr hRes, string szPropertyName);
+        static extern IntPtr ResoGetStringProperty(IntPtr hRes, string szPropertyName);
         [DllImport("PPureStdDll.dll")]
         static extern bool ResoSetStringProperty(IntPtr hRes, string szPropertyName, string szValue);
         /// <summary>
@@ -141,7 +141,7 @@ namespace Torbevex.DLL
         {
             if (m_handle == IntPtr.Zero)
                 return "";
-            return ResoGetStringProperty(m_handle, szPropertyName);
+            return Marshal.PtrToStringAnsi(ResoGetStringProperty(m_handle, szPropertyName));
         }
         //-------------------------------------------------------------------------------
         public bool SetStringProperty(string szPropertyName, string szValue)

@@ -12,13 +12,15 @@ namespace Torbevex.DLL
     /// </summary>
     public class Baseline : StandardTorbevexElement
     {
+        // The engine keeps the text that it returns, so it comes back as a pointer and is copied
+        // by the caller; a string return would have the marshaller free it.
         [DllImport("PPureStdDll.dll", CharSet = CharSet.Ansi)]
-        static extern string BlGetName(IntPtr hBaseline);
+        static extern IntPtr BlGetName(IntPtr hBaseline);
         [DllImport("PPureStdDll.dll", CharSet = CharSet.Ansi)]
         static extern void BlSetName(IntPtr hBaseline, [MarshalAs(UnmanagedType.LPStr)]string lpszNewValue);
 
         [DllImport("PPureStdDll.dll", CharSet = CharSet.Ansi)]
-        static extern string BlGetNote(IntPtr hBaseline);
+        static extern IntPtr BlGetNote(IntPtr hBaseline);
         [DllImport("PPureStdDll.dll", CharSet = CharSet.Ansi)]
         static extern void BlSetNote(IntPtr hBaseline, [MarshalAs(UnmanagedType.LPStr)]string lpszNewValue);
 
@@ -149,7 +151,7 @@ namespace Torbevex.DLL
                 {
                     return "";
                 }
-                return BlGetName(m_handle);
+                return Marshal.PtrToStringAnsi(BlGetName(m_handle));
             }
             set
             {
@@ -169,7 +171,7 @@ namespace Torbevex.DLL
                 {
                     return "";
                 }
-                return BlGetNote(m_handle);
+                return Marshal.PtrToStringAnsi(BlGetNote(m_handle));
             }
             set
             {
