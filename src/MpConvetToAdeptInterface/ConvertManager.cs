@@ -1506,14 +1506,7 @@ namespace MpConvetToAdeptInterface
 
                                 // The new entry holds no ranges, so each shift is appended after
                                 // the ones before it.
-                                if (i < h.getRangeCount())
-                                {
-                                    h.setRange(i, range);
-                                }
-                                else
-                                {
-                                    h.addRange(range);
-                                }
+                                h.addRange(range);
                             }
                         }
                     }

@@ -95,11 +95,6 @@ namespace net.sf.mpxj
             return m_ranges[index];
         }
 
-        public void setRange(int index, DateRange range)
-        {
-            m_ranges[index] = range;
-        }
-
         public void addRange(DateRange range)
         {
             m_ranges.Add(range);
