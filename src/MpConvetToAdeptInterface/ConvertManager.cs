@@ -634,8 +634,8 @@ namespace MpConvetToAdeptInterface
                 net.sf.mpxj.Task mpTask = (net.sf.mpxj.Task)vTaskList.get(i);
                 // This is the MPXJ ID of the task that owns the predecessor list. A task outside
                 // the copied hierarchy is not in taskIDMap, and its relations are left out.
-                int iTorbevexSuccessorTaskId = mpTask.getUniqueID().intValue();
-                bool bSuccess = taskIDMap.ContainsKey(iTorbevexSuccessorTaskId);
+                int iMpSuccessorTaskId = mpTask.getUniqueID().intValue();
+                bool bSuccess = taskIDMap.ContainsKey(iMpSuccessorTaskId);
                 if (bSuccess == false)
                 {
                     continue;
@@ -657,13 +657,13 @@ namespace MpConvetToAdeptInterface
                             continue;
                         }
 
-                        int iDestTorbevexPridecessorTaskId = taskIDMap[iTorbevexSuccessorTaskId];
-                        Task taskPred = new Task();
-                        bSuccess = curPlan.GetTask(iDestTorbevexPridecessorTaskId, taskPred);
-
-                        int iDestTorbevexSuccessorTaskId = taskIDMap[iMpPridecessorTaskId];
+                        int iDestTorbevexSuccessorTaskId = taskIDMap[iMpSuccessorTaskId];
                         Task taskSucc = new Task();
                         bSuccess = curPlan.GetTask(iDestTorbevexSuccessorTaskId, taskSucc);
+
+                        int iDestTorbevexPridecessorTaskId = taskIDMap[iMpPridecessorTaskId];
+                        Task taskPred = new Task();
+                        bSuccess = curPlan.GetTask(iDestTorbevexPridecessorTaskId, taskPred);
 
                         Duration duration = pridecessor.getLag();
                         // Hours and minutes give their seconds; the longer units are scaled by one
@@ -694,14 +694,14 @@ namespace MpConvetToAdeptInterface
                             // The first ID passed is the Torbevex task mapped from the
                             // relation's target. The second is the task that lists the relation
                             // among its predecessors.
-                            bSuccess = curPlan.LinkTask(iDestTorbevexSuccessorTaskId,
-                                                iDestTorbevexPridecessorTaskId,
+                            bSuccess = curPlan.LinkTask(iDestTorbevexPridecessorTaskId,
+                                                iDestTorbevexSuccessorTaskId,
                                                 iType,
                                                 (int)lag,
                                                 taskRelationShip);
                         }
-                        taskPred.Dispose();
                         taskSucc.Dispose();
+                        taskPred.Dispose();
                     }
                 }
             }
@@ -1067,8 +1067,8 @@ namespace MpConvetToAdeptInterface
                                             net.sf.mpxj.Resource destResource)
         {
             //编号
-            java.lang.Integer t = new java.lang.Integer(sourResource.GetID() + 1);
-            destResource.setUniqueID(t);
+            java.lang.Integer uniqueID = new java.lang.Integer(sourResource.GetID() + 1);
+            destResource.setUniqueID(uniqueID);
 
             //额外费用
             java.lang.Double overTimeCost = new java.lang.Double(sourResource.OvertimeCost);
@@ -1330,8 +1330,8 @@ namespace MpConvetToAdeptInterface
 
                         //创建到mpjxWBS的资源的映射
                         int taskID = taskAssign.GetTaskID();
-                        Task trask = new Task();
-                        bSuccess = curPlan.GetTask(taskID, trask);
+                        Task torbevexTask = new Task();
+                        bSuccess = curPlan.GetTask(taskID, torbevexTask);
                         java.lang.Integer mpTaskID = new java.lang.Integer(taskID);
                         net.sf.mpxj.Task mptask = projectFile.getTaskByUniqueID(mpTaskID);
                         if (mptask == null)
@@ -1348,7 +1348,7 @@ namespace MpConvetToAdeptInterface
                         // example, Torbevex resource 3 is MPXJ resource 4.
                         int taskResourceId = taskAssign.ResourceID + 1;
                         java.lang.Integer mpTaskResourceID = new java.lang.Integer(taskResourceId);
-                        net.sf.mpxj.Resource mpsourceTask = projectFile.getResourceByUniqueID(
+                        net.sf.mpxj.Resource mpResource = projectFile.getResourceByUniqueID(
                             mpTaskResourceID);
                         mpResourceAssign.setResourceUniqueID(mpTaskResourceID);
                         //添加资源分配百分比
@@ -1385,8 +1385,8 @@ namespace MpConvetToAdeptInterface
                 // forced to 1 so that resource calendars can be numbered from it.
                 net.sf.mpxj.ProjectCalendar mpxjCalendar = projectFile.addDefaultBaseCalendar();
                 int iUniqueID = mpxjCalendar.getUniqueID().intValue();
-                java.lang.Integer a = new java.lang.Integer(1);
-                mpxjCalendar.setUniqueID(a);
+                java.lang.Integer baseCalendarID = new java.lang.Integer(1);
+                mpxjCalendar.setUniqueID(baseCalendarID);
 
                 TypedAdeptElementCollection<CalendarSpecifiedWorkingDay> specifydays =
                     new TypedAdeptElementCollection<CalendarSpecifiedWorkingDay>();
@@ -1538,10 +1538,10 @@ namespace MpConvetToAdeptInterface
                     using (Resource torbevexResource = new Resource())
                     {
                         vTorbevexResource.GetItem(i, torbevexResource);
-                        java.lang.Integer a = new java.lang.Integer(torbevexResource.GetID() + 1);
+                        java.lang.Integer mpResourceID = new java.lang.Integer(torbevexResource.GetID() + 1);
                         // Resources were created with ID + 1, so this lookup finds the resource
                         // made from the same Torbevex resource.
-                        net.sf.mpxj.Resource mpResource = projectFile.getResourceByUniqueID(a);
+                        net.sf.mpxj.Resource mpResource = projectFile.getResourceByUniqueID(mpResourceID);
                         net.sf.mpxj.ProjectCalendar resourceCalendar = mpResource.addResourceCalendar();
                         resourceCalendar.setBaseCalendar(calendar);
                         ++uniqueId;
