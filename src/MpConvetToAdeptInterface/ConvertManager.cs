@@ -82,12 +82,12 @@ namespace MpConvetToAdeptInterface
 			// 0001-01-01. The 1970 epoch in ticks divided by 10000 gives the epoch offset in
 			// milliseconds. For example, getTime() = 0 gives 1970-01-01 00:00:00. No time zone
 			// adjustment is applied, and the result has DateTimeKind.Unspecified.
-			long l = javaDate.getTime();
+			long milliseconds = javaDate.getTime();
 
-			DateTime dt3 = new DateTime(1970, 1, 1, 0, 0, 0);
-			long l2 = dt3.Ticks / 10000;
-			long l3 = (l + l2) * 10000;
-			DateTime systemDateTime = new DateTime(l3);
+			DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0);
+			long epochMilliseconds = epoch.Ticks / TimeSpan.TicksPerMillisecond;
+			long ticks = (milliseconds + epochMilliseconds) * TimeSpan.TicksPerMillisecond;
+			DateTime systemDateTime = new DateTime(ticks);
 
 			return systemDateTime;
 		}
@@ -115,23 +115,23 @@ namespace MpConvetToAdeptInterface
 			{
 				// Java to .NET: add the 1970 offset in milliseconds, then scale by 10000 to get
 				// ticks. For example, 86400000 ms gives 1970-01-02.
-				long l = javaDate.getTime();
+				long milliseconds = javaDate.getTime();
 
-				DateTime dt3 = new DateTime(1970, 1, 1, 0, 0, 0);
-				long l2 = dt3.Ticks / 10000;
-				long l3 = (l + l2) * 10000;
-				systemDate = new DateTime(l3);
+				DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0);
+				long epochMilliseconds = epoch.Ticks / TimeSpan.TicksPerMillisecond;
+				long ticks = (milliseconds + epochMilliseconds) * TimeSpan.TicksPerMillisecond;
+				systemDate = new DateTime(ticks);
 			}
 			else if (mod == 1)
 			{
 				// .NET to Java: ticks divided by 10000 drop any sub-millisecond part before the
 				// epoch offset is subtracted. The javaDate passed in is replaced, not modified.
-				DateTime dt3 = new DateTime(1970, 1, 1, 0, 0, 0);
-				long l2 = dt3.Ticks / 10000;
-				long l3 = systemDate.Ticks / 10000;
-				long l = l3 - l2;
+				DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0);
+				long epochMilliseconds = epoch.Ticks / TimeSpan.TicksPerMillisecond;
+				long systemMilliseconds = systemDate.Ticks / TimeSpan.TicksPerMillisecond;
+				long milliseconds = systemMilliseconds - epochMilliseconds;
 				
-				javaDate = new java.util.Date(l);
+				javaDate = new java.util.Date(milliseconds);
 			}
 			
 			return true;

@@ -15,7 +15,7 @@ namespace java.util
         private readonly long m_time;
 
         public Date()
-            : this((DateTime.Now.Ticks - m_epochTicks) / 10000)
+            : this((DateTime.Now.Ticks - m_epochTicks) / TimeSpan.TicksPerMillisecond)
         {
         }
 
@@ -31,12 +31,12 @@ namespace java.util
 
         internal static Date FromDateTime(DateTime value)
         {
-            return new Date((value.Ticks - m_epochTicks) / 10000);
+            return new Date((value.Ticks - m_epochTicks) / TimeSpan.TicksPerMillisecond);
         }
 
         internal DateTime ToDateTime()
         {
-            return new DateTime(m_epochTicks + m_time * 10000);
+            return new DateTime(m_epochTicks + m_time * TimeSpan.TicksPerMillisecond);
         }
     }
 
