@@ -312,7 +312,7 @@ namespace MpConvetToAdeptInterface
         private bool ReadMpFileToTorbevexFile(string inputFile,
                                                         string outputFile)
         {
-            string tb;
+            string extension;
             bool bSuccess;
             #region //参数检测
             // Too-short names throw, while an unknown extension below returns false. Callers see
@@ -324,13 +324,13 @@ namespace MpConvetToAdeptInterface
             }
 
             //判断输入文件类型
-            int icount = inputFile.LastIndexOf('.');
+            int iDotIndex = inputFile.LastIndexOf('.');
             int ilength = inputFile.Length;
             // The extension is everything from the last dot, compared case-insensitively. For
             // example, "Plan.MPP" gives ".mpp", and a name without a dot has none.
-            tb = (icount < 0) ? "" : inputFile.Substring(icount, ilength - icount);
-            tb = tb.ToLower();
-            switch (tb)
+            extension = (iDotIndex < 0) ? "" : inputFile.Substring(iDotIndex, ilength - iDotIndex);
+            extension = extension.ToLower();
+            switch (extension)
             {
                 case ".mpp":
                 case ".xml":
@@ -343,11 +343,11 @@ namespace MpConvetToAdeptInterface
             }
 
             //判断输出文件类型
-            icount = outputFile.LastIndexOf('.');
+            iDotIndex = outputFile.LastIndexOf('.');
             ilength = outputFile.Length;
-            tb = (icount < 0) ? "" : outputFile.Substring(icount, ilength - icount);
-            tb = tb.ToLower();
-            switch (tb)
+            extension = (iDotIndex < 0) ? "" : outputFile.Substring(iDotIndex, ilength - iDotIndex);
+            extension = extension.ToLower();
+            switch (extension)
             {
                 case ".lzc":
                     break;
@@ -914,7 +914,7 @@ namespace MpConvetToAdeptInterface
         private bool ReadTorbevexFileToMpFile(string inputFile,
                                                        string outputFile)
         {
-            string tb;
+            string extension;
             bool bSuccess;
             #region //参数检测
             // Too-short names throw, while an unknown extension below returns false.
@@ -925,11 +925,11 @@ namespace MpConvetToAdeptInterface
             }
 
             //判断输入文件类型
-            int icount = inputFile.LastIndexOf('.');
+            int iDotIndex = inputFile.LastIndexOf('.');
             int ilength = inputFile.Length;
-            tb = (icount < 0) ? "" : inputFile.Substring(icount, ilength - icount);
-            tb = tb.ToLower();
-            switch (tb)
+            extension = (iDotIndex < 0) ? "" : inputFile.Substring(iDotIndex, ilength - iDotIndex);
+            extension = extension.ToLower();
+            switch (extension)
             {
                 case ".lzc":
                     break;
@@ -938,13 +938,13 @@ namespace MpConvetToAdeptInterface
             }
 
             //判断输出文件类型
-            icount = outputFile.LastIndexOf('.');
+            iDotIndex = outputFile.LastIndexOf('.');
             ilength = outputFile.Length;
-            tb = (icount < 0) ? "" : outputFile.Substring(icount, ilength - icount);
-            tb = tb.ToLower();
+            extension = (iDotIndex < 0) ? "" : outputFile.Substring(iDotIndex, ilength - iDotIndex);
+            extension = extension.ToLower();
             // Only formats that MPXJ can write are allowed. Binary .mpp and .mpd are accepted as
             // input but rejected as output.
-            switch (tb)
+            switch (extension)
             {
                 case ".xml":
                 case ".mpx":
