@@ -276,8 +276,8 @@ namespace MpConvetToAdeptInterface
                     for (int j = 0; j < h.getRangeCount(); j++)
                     {
                         DateRange dr = h.getRange(j);
-                        java.util.Date dt1 = (java.util.Date)dr.getStart();
-                        java.util.Date dt2 = (java.util.Date)dr.getEnd();
+                        java.util.Date dt1 = dr.getStart();
+                        java.util.Date dt2 = dr.getEnd();
                         long seconds = (dt2.getTime() - dt1.getTime()) / 1000;
 
                         ret += seconds;
@@ -356,7 +356,6 @@ namespace MpConvetToAdeptInterface
             }
             #endregion
 
-            DateTime d3 = DateTime.Now;
             //使用合适的读写器读取输入文件
             //截至到6.0版本，所有mpxj支持的读取工程文件类型为：
             //PlaninProjectReader，PrimaveraPMReader，PrimaveraXERFileReader，
@@ -364,8 +363,6 @@ namespace MpConvetToAdeptInterface
             //MSPDIReader，PhoenixImporter
             ProjectReader reader = net.sf.mpxj.reader.ProjectReaderUtility.getProjectReader(inputFile);
             net.sf.mpxj.ProjectFile projectFile = reader.read(inputFile);
-            DateTime d4 = DateTime.Now;
-            TimeSpan d5 = d4 - d3;
 
             //创建Torbevex工程文档和新的Baseline计划
             Document doc = new Document();
@@ -595,7 +592,7 @@ namespace MpConvetToAdeptInterface
             DateTime destDate;
             java.util.Date sourDate;
             destDate = new DateTime();
-            sourDate = (java.util.Date)sourTask.getStart();
+            sourDate = sourTask.getStart();
             // Mode 0 reads sourDate and writes destDate.
             bool bSuccess = ConvertDateTyep(ref sourDate, ref destDate, 0);
             destTask.StartDate = destDate;
@@ -604,7 +601,7 @@ namespace MpConvetToAdeptInterface
             if (sourTask.getMilestone() == false)
             {
                 destDate = new DateTime();
-                sourDate = (java.util.Date)sourTask.getFinish();
+                sourDate = sourTask.getFinish();
                 bSuccess = ConvertDateTyep(ref sourDate, ref destDate, 0);
                 destTask.FinishDate = destDate;
             }
@@ -623,7 +620,7 @@ namespace MpConvetToAdeptInterface
                                     Baseline curPlan,
                                     Dictionary<int, int> taskIDMap)
         {
-            java.util.List vTaskList = (java.util.List)projectFile.getAllTasks();
+            java.util.List vTaskList = projectFile.getAllTasks();
             if (vTaskList == null)
             {
                 return true;
@@ -955,7 +952,6 @@ namespace MpConvetToAdeptInterface
             }
             #endregion
 
-            DateTime d3 = DateTime.Now;
             Document doc = new Document();
             bSuccess = doc.OpenFile(inputFile);
             if (bSuccess == false)
@@ -964,8 +960,6 @@ namespace MpConvetToAdeptInterface
             }
             Baseline curPlan = new Baseline();
             bSuccess = doc.GetCurrentPlan(curPlan);
-            DateTime d4 = DateTime.Now;
-            TimeSpan d5 = d4 - d3;
 
             //创建mpxj的工程
             net.sf.mpxj.ProjectFile projectFile = new net.sf.mpxj.ProjectFile();
@@ -1019,13 +1013,10 @@ namespace MpConvetToAdeptInterface
             //使用合适的mpxj读写器写入输出文件
             //截至到6.0版本，所有mpxj支持的写工程文件类型为：
             //MPXWriter，MSProjectWriter，MSPDIWriter
-            DateTime d1 = DateTime.Now;
             // The writer is chosen from the output extension by MPXJ's ProjectWriterUtility.
             net.sf.mpxj.writer.ProjectWriter writer = net.sf.mpxj.writer.ProjectWriterUtility.getProjectWriter(
                 outputFile);
             writer.write(projectFile, outputFile);
-            DateTime d2 = DateTime.Now;
-            TimeSpan d6 = d2 - d1;
 
             return true;
         }
@@ -1384,7 +1375,6 @@ namespace MpConvetToAdeptInterface
                 // The default base calendar is created with MPXJ's standard weekdays. Its ID is
                 // forced to 1 so that resource calendars can be numbered from it.
                 net.sf.mpxj.ProjectCalendar mpxjCalendar = projectFile.addDefaultBaseCalendar();
-                int iUniqueID = mpxjCalendar.getUniqueID().intValue();
                 java.lang.Integer baseCalendarID = new java.lang.Integer(1);
                 mpxjCalendar.setUniqueID(baseCalendarID);
 

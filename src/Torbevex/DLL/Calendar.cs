@@ -196,7 +196,7 @@ namespace Torbevex.DLL
         /// Returns -1 when no handle is held; otherwise the value is the number of working seconds
         /// in a standard day.
         /// </summary>
-        public int GetWorkSecondsOfStandardWorkDay() { if (m_handle == System.IntPtr.Zero) return -1; int r = CaldGetWorkSecondsOfStandardWorkDay(m_handle); return r; }
+        public int GetWorkSecondsOfStandardWorkDay() { if (m_handle == System.IntPtr.Zero) return -1; return CaldGetWorkSecondsOfStandardWorkDay(m_handle); }
         #endregion
 
         #endregion

@@ -25,9 +25,7 @@ namespace Torbevex.DLL
                 // notes treat as unusable for looking up a task.
                 return -1;
             }
-            int rtnValue = 0;
-            rtnValue += LkGetPredecessorTaskID(m_handle);
-            return rtnValue;
+            return LkGetPredecessorTaskID(m_handle);
         }
 
         /// <summary>
@@ -39,9 +37,7 @@ namespace Torbevex.DLL
             {
                 return -1;
             }
-            int rtnValue = 0;
-            rtnValue += LkGetType(m_handle);
-            return rtnValue;
+            return LkGetType(m_handle);
         }
 
         /// <summary>
@@ -57,9 +53,7 @@ namespace Torbevex.DLL
                 // there is no handle.
                 return -1;
             }
-            int rtnValue = 0;
-            rtnValue += LkGetLagSeconds(m_handle);
-            return rtnValue;
+            return LkGetLagSeconds(m_handle);
         }
 
         /// <summary>
@@ -110,11 +104,9 @@ namespace Torbevex.DLL
             {
                 return -1;
             }
-            int rtnValue = 0;
             // The ID comes straight from the native call. A relationship that ends an aggregated
             // sequence reports the end link, not the first one as the predecessor side does.
-            rtnValue += LkGetSuccessorTaskID(m_handle);
-            return rtnValue;
+            return LkGetSuccessorTaskID(m_handle);
         }
 
         /// <summary>
