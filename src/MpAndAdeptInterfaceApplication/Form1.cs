@@ -17,7 +17,7 @@ namespace MpAndAdeptInterfaceApplication
         }
 
        
-        public delegate void SetControl(bool abable);
+        public delegate void SetControl(bool enable);
        
 
         /// <summary>

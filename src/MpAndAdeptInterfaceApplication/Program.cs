@@ -21,17 +21,17 @@ namespace MpAndAdeptInterfaceApplication
             if (args.Length == 3)
             {
                 ConvertManager mymanage = new ConvertManager();
-                IConvertInterface interface_ = mymanage.GetConvertInterface();
+                IConvertInterface convertInterface = mymanage.GetConvertInterface();
 
                 // The direction is compared case-insensitively, so "MTOA" and "mtoa" both convert
                 // the Mpjx file to an Torbevex file.
                 if (args[0].ToLower() == "mtoa")
                 {
-                    interface_.ConvertMpjxFileToTorbevexFile(args[1], args[2]);
+                    convertInterface.ConvertMpjxFileToTorbevexFile(args[1], args[2]);
                 }
                 else if (args[0].ToLower() == "atom")
                 {
-                    interface_.ConvertTorbevexFileToMpjxFile(args[1], args[2]);
+                    convertInterface.ConvertTorbevexFileToMpjxFile(args[1], args[2]);
                 }
             }
             else if (args.Length == 0)
